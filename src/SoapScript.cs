@@ -75,7 +75,7 @@ public class SoapScript : MonoBehaviour {
                 }
             }
         } else if (col.tag.Equals("Shower") && !col.name.Contains("Shower") && !col.name.Contains("Bubbles")) {
-            if (SoundManager.instance.canPlaySound && gameObject.tag.Equals("Soap")) {
+            if (gameObject.tag.Equals("Soap")) {
                 SoundManager.instance.PlayLoopingSound(3);
             } else {
                 SoundManager.instance.PlayLoopingSound(7);

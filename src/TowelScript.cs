@@ -32,7 +32,7 @@ public class TowelScript : MonoBehaviour {
 
 			for (int i = 0; i < col.transform.childCount; i++)
 			{
-				col.transform.parent.GetChild(i).GetComponent<SpriteRenderer>().color -= new Color(0, 0, 0, 0.1f);
+				col.transform.GetChild(i).GetComponent<SpriteRenderer>().color -= new Color(0, 0, 0, 0.1f);
 			}
 			
 			if(col.GetComponent<SpriteRenderer>().color.a <= .1f)

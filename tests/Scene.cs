@@ -35,7 +35,7 @@ static class Scene
     {
         GameObject tool = Body(name);
         tool.AddComponent<MoveTools>();
-        tool.AddComponent<BlinkAnimation>();
+        tool.AddComponent<BlinkAnimation>().enabled = !locked;
         tool.GetComponent<BoxCollider2D>().enabled = !locked;
         if (tipTag != null) Body(name + "Tip", tool, tipTag);
         return tool;
@@ -72,6 +72,18 @@ static class Scene
             patient.AddComponent<PatientAudioEffectsScript>().clips = Clips(patient.name + "-", 3);
         }
         camera.AddComponent<SceneStartUp>().patients = patients;
+    }
+
+    /// <summary>A level scene: the managers and patients, then what build adds; one frame run.</summary>
+    public static void Level(System.Action build, string scene = "CureFootScene")
+    {
+        Host.Start(scene, () => { Managers(); build(); });
+        Host.Frame();
+    }
+
+    public static bool Unlocked(GameObject tool)
+    {
+        return tool.GetComponent<BoxCollider2D>().enabled && tool.GetComponent<BlinkAnimation>().enabled;
     }
 
     public static Sprite Face(int patient) { return patients[patient].GetComponent<SpriteRenderer>().sprite; }
