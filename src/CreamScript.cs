@@ -59,6 +59,7 @@ public class CreamScript : MonoBehaviour {
                         item.GetComponent<CreamTouch>().patientHappy[i] = patiensHappy[i];
                     }
                     item.GetComponent<CreamTouch>().cream_7 = cream_73;
+                    item.GetComponent<CreamTouch>().toActivate = toActivate;
                 }
                 GameObject justWasDragged = Instantiate(transform.parent.gameObject, originPos, transform.parent.rotation, transform.parent.parent);
                 justWasDragged.GetComponent<BlinkAnimation>().StopBlinkAnim();
