@@ -73,6 +73,7 @@ public class TreatmentTests
 			}
 			Assert.Equal(round < 3, can != null);
 			scan = tip.GetComponent<BacteriaTweesers>().toActivate;
+			Assert.Equal(round < 3, scan.GetComponent<BoxCollider2D>().enabled);
 			Host.Run(1.5f);
 			Assert.Equal(0.15f, zoom.transform.localScale.x, 3);
 			Assert.True(zoom.GetComponent<BoxCollider2D>().enabled);
@@ -280,6 +281,24 @@ public class TreatmentTests
 		Assert.True(rub == null && Face(0) == "Patient1");
 		Host.Press(plain);
 		Assert.True(finish.interactable);
+	}
+
+	[Fact]
+	public void CreamInThePedicureSceneIsRubbedAway()
+	{
+		GameObject next = null, dab = null;
+		Level(() =>
+		{
+			next = Tool("Next", locked: true);
+			(dab = Body("Dab", Spots("Iodine", 1)[0])).transform.localScale = Vector3.one * 0.3f;
+			dab.AddComponent<Rigidbody2D>();
+			dab.AddComponent<CreamDragScript>().toActivate = next;
+		}, Const.PEDICURE);
+		for (int frame = 0; frame < 10; frame++) Host.Touch(Vector2.zero, TouchPhase.Moved);
+		Assert.Equal(0.2f, dab.transform.localScale.x, 3);
+		Assert.False(Unlocked(next));
+		for (int frame = 0; frame < 10; frame++) Host.Touch(Vector2.zero, TouchPhase.Moved);
+		Assert.True(dab == null && Unlocked(next));
 	}
 
 	[Fact]
