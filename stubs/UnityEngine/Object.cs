@@ -46,37 +46,28 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            T copy = Copy(original, parent, out GameObject go);
-            go.transform.localPosition = Original(original).transform.localPosition;
-            return Wake(copy, go);
+            return Clone(original, parent, t => { });
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            T copy = Copy(original, parent, out GameObject go);
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            return Wake(copy, go);
+            return Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
         }
 
-        static GameObject Original(Object original) { return original as GameObject ?? ((Component)original).gameObject; }
-
-        static T Copy<T>(T original, Transform parent, out GameObject go) where T : Object
+        // Copies the whole hierarchy, places it, then gives the copy Awake and OnEnable.
+        static T Clone<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
+            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             Host.loading++;
-            go = CopyTree(Original(original), parent, map);
+            GameObject go = CopyTree(source, parent, map);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-            go.name = Original(original).name + "(Clone)";
-            return (T)map[original];
-        }
-
-        static T Wake<T>(T copy, GameObject go) where T : Object
-        {
+            go.name = source.name + "(Clone)";
+            place(go.transform);
             Host.loading--;
             if (Host.loading == 0) Host.Wake();
-            return copy;
+            return (T)map[original];
         }
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
@@ -86,9 +77,6 @@ namespace UnityEngine
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.SetParent(parent, false);
-            go.transform.localPosition = src.transform.localPosition;
-            go.transform.localRotation = src.transform.localRotation;
-            go.transform.localScale = src.transform.localScale;
             foreach (Component c in src.components.Where(c => !(c is Transform) && !c.destroyed))
                 map[c] = go.Add((Component)Activator.CreateInstance(c.GetType(), true));
             foreach (Transform child in src.transform.children.ToList())

@@ -59,10 +59,7 @@ namespace UnityEngine.UI
         public float alphaHitTestMinimumThreshold;
     }
 
-    public class Text : Graphic
-    {
-        public string text;
-    }
+    public class Text : Graphic { }
 
     public class Button : Behaviour
     {
