@@ -257,6 +257,10 @@ public class MenuTests
 	{
 		Host.Start(Const.CURE_FOOT, Scene.Managers);
 		SoundManager sound = Scene.sound;
+		SoundManager second = new GameObject("SoundManager").AddComponent<SoundManager>();
+		SceneManager.LoadScene(Const.CURE_BURNED);
+		Host.Frame();
+		Assert.True(second == null && SoundManager.instance == sound && sound != null);
 		sound.PlayLoopingSound(3);
 		Assert.False(sound.canPlaySound);
 		sound.PlaySoundOnce(9);
