@@ -35,10 +35,16 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.time = 0; frameCount = 0; quit = false; openedURL = null;
             SceneManager.active = new Scene { name = sceneName, buildIndex = SceneManager.BuildOrder.IndexOf(sceneName) };
+            Loading(build);
+        }
+
+        // Objects made inside build get Awake and OnEnable only once all of them are made.
+        internal static void Loading(Action build)
+        {
             loading++;
             build();
             loading--;
-            Wake();
+            if (loading == 0) Wake();
         }
 
         /// <summary>Runs something on a later frame, as an outside SDK calls back.</summary>
@@ -142,10 +148,7 @@ namespace UnityEngine
             string sceneName = SceneManager.pending;
             SceneManager.pending = null;
             foreach (GameObject go in objects.Where(go => go.transform.parent == null && !go.keptOnLoad).ToList()) Remove(go);
-            loading++;
-            SceneManager.Loaded(sceneName);
-            loading--;
-            Wake();
+            Loading(() => SceneManager.Loaded(sceneName));
         }
 
         static void DestroyQueued()

@@ -59,14 +59,14 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            Host.loading++;
-            GameObject go = CopyTree(source, parent, map);
-            foreach (var pair in map.ToList())
-                if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-            go.name = source.name + "(Clone)";
-            place(go.transform);
-            Host.loading--;
-            if (Host.loading == 0) Host.Wake();
+            Host.Loading(() =>
+            {
+                GameObject go = CopyTree(source, parent, map);
+                foreach (var pair in map.ToList())
+                    if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
+                go.name = source.name + "(Clone)";
+                place(go.transform);
+            });
             return (T)map[original];
         }
 
