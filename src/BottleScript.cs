@@ -25,6 +25,7 @@ public class BottleScript : MonoBehaviour
 
             inst.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
             inst.GetComponent<BoxCollider2D>().enabled = false;
+            inst.GetComponent<BlinkAnimation>().StopBlinkAnim();
 
             toActivate.GetComponent<CircleCollider2D>().enabled = true;
             toActivate.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);

@@ -70,6 +70,7 @@ public class InjectionScript : MonoBehaviour
             GameObject inst = Instantiate(transform.parent.gameObject, originPos, transform.parent.rotation, transform.parent.parent) ;
 
             inst.GetComponent<BlinkAnimation>().StopBlinkAnim();
+            Destroy(inst.GetComponent<BoxCollider2D>());
             inst.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
 
             toActivate.GetComponent<BoxCollider2D>().enabled = true;

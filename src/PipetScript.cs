@@ -37,6 +37,7 @@ public class PipetScript : MonoBehaviour
 
                     inst.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
                     inst.GetComponent<BlinkAnimation>().StopBlinkAnim();
+                    Destroy(inst.GetComponent<BoxCollider2D>());
 
                     Destroy(transform.parent.gameObject);
                 }

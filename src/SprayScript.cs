@@ -92,6 +92,7 @@ public class SprayScript : MonoBehaviour
                 GameObject inst = Instantiate(transform.parent.gameObject, originPos, transform.parent.rotation, transform.parent.parent);
 
                 inst.GetComponent<BlinkAnimation>().StopBlinkAnim();
+                Destroy(inst.GetComponent<BoxCollider2D>());
                 Destroy(inst.transform.GetChild(0).gameObject);
                 inst.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
 

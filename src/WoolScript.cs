@@ -53,7 +53,7 @@ public class WoolScript : MonoBehaviour {
             // Disabling the bottle's collider means this branch can run only once per bottle.
             col.GetComponent<BoxCollider2D>().enabled = false;
             bottle.GetComponent<SpriteRenderer>().sprite = bottleDefOtherSpr[0];
-            BlinkAnimation.instance.StopBlinkAnim();
+            bottle.GetComponent<BlinkAnimation>().StopBlinkAnim();
             bottle.GetComponent<BlinkAnimation>().enabled = false;
             col.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
             tag = "BottleNWool";

@@ -99,11 +99,13 @@ static class Scene
 
 	public static string Face(int patient) { return Name(patients[patient]); }
 
-	// The faded copy's alpha, of the tool whose script (or whose tip's script) is T.
+	// The faded copy's alpha, of the tool whose script (or whose tip's script) is T; the copy takes no presses.
 	public static float Faded<T>() where T : Component
 	{
 		GameObject go = Copy<T>();
-		return Color(go.GetComponent<MoveTools>() != null ? go : go.transform.parent.gameObject).a;
+		go = go.GetComponent<MoveTools>() != null ? go : go.transform.parent.gameObject;
+		Xunit.Assert.False(go.GetComponent<BoxCollider2D>()?.enabled == true);
+		return Color(go).a;
 	}
 
 	public static Color Color(GameObject go) { return go.GetComponent<SpriteRenderer>().color; }

@@ -215,6 +215,7 @@ public class ToolTests
 		Assert.True(wool.tag == "BottleNWool" && Tip(wool).activeSelf && !bottle.GetComponent<BoxCollider2D>().enabled);
 		Host.Stay(wool, target, 79);
 		Assert.False(next.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(Vector3.one, bottle.transform.localScale);
 		Host.Stay(wool, target, 2);
 		Assert.True(Unlocked(next) && wool == null && Color(target).a == 1);
 		WoolScript copy = Object.FindObjectOfType<WoolScript>();
@@ -243,6 +244,9 @@ public class ToolTests
 		Assert.True(target.GetComponent<SpriteRenderer>().enabled && next.GetComponent<CircleCollider2D>().enabled);
 		Assert.Equal("bottle0", Name(Copy<BottleScript>()));
 		Faded(Copy<BottleScript>());
+		Vector3 size = Copy<BottleScript>().transform.localScale;
+		Host.Frames(3);
+		Assert.Equal(size, Copy<BottleScript>().transform.localScale);
 	}
 
 	[Fact]

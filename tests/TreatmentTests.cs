@@ -212,11 +212,17 @@ public class TreatmentTests
 				target = Body("Target", tag: "Spray");
 			});
 			Host.Enter(Tip(spray), target);
-			Host.Stay(Tip(spray), target, 60);
-			Assert.True(puffs.transform.childCount == 3 && steam.activeSelf);
-			Host.Stay(Tip(spray), target, feetEffect ? 120 : 250);
+			Host.Stay(Tip(spray), target, 19);
+			Host.Exit(Tip(spray), target);
+			Host.Run(0.62f);
+			Assert.True(puffs.transform.childCount == 1 && steam.activeSelf);
+			Host.Enter(Tip(spray), target);
+			Host.Stay(Tip(spray), target, 30);
+			Assert.Equal(3, puffs.transform.childCount);
+			Host.Stay(Tip(spray), target, feetEffect ? 131 : 261);
 			Assert.True(spray == null && steam == null && Face(0) == "happy0");
 			Assert.Equal(0.5f, Color(Tip(tools)).a);
+			Assert.Null(Tip(tools).GetComponent<BoxCollider2D>());
 			Assert.Equal(0, Tip(tools).transform.childCount);
 			if (feetEffect)
 				Assert.True(target == null && feet.activeSelf && next.GetComponent<Button>().interactable && Host.played.Last() == "Patient1-2");

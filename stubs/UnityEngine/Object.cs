@@ -225,14 +225,15 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)Host.Method(GetType(), methodName, 0).Invoke(this, null));
         }
 
+        // As in Unity, a pending Invoke is not a coroutine: only destroying its script or object ends it.
         public void StopAllCoroutines()
         {
-            foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this).ToList()) c.Stop();
+            foreach (Coroutine c in Host.coroutines.Where(c => c.owner == this && !c.invoked).ToList()) c.Stop();
         }
 
         public void Invoke(string methodName, float time)
         {
-            var c = new Coroutine { owner = this, routine = Delay(methodName, time) };
+            var c = new Coroutine { owner = this, routine = Delay(methodName, time), invoked = true };
             Host.coroutines.Add(c);
             c.Step();
         }
@@ -258,7 +259,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal bool done, endOfFrame;
+        internal bool done, endOfFrame, invoked;
         internal int frame;
         internal float resumeAt;
 
