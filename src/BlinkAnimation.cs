@@ -23,6 +23,12 @@ public class BlinkAnimation : MonoBehaviour
         StartCoroutine(BlinkAnim());
     }
 
+    // Back to the base scale, so that OnEnable does not take a half-blinked scale as the base.
+    void OnDisable()
+    {
+        StopBlinkAnim();
+    }
+
     void OnMouseDown()
     {
         if (name.Equals("SpongeBrush"))

@@ -8,10 +8,15 @@ public class CreamDragScript : MonoBehaviour
     int count;
     bool roomCheck;
 
-    void Start ()
+    // Awake runs for every spot as the scene loads, even while its script waits disabled, so a spot
+    // enabled later does not clear the count of those already rubbed in.
+    void Awake ()
     {
         PlayerPrefs.DeleteKey(Const.COUNTER + PlayerPrefs.GetInt(Const.PATIENT_CHOOSEN, 1));
+    }
 
+    void Start ()
+    {
         if (SceneManager.GetActiveScene().name.Equals(Const.PEDICURE))
         {
             roomCheck = true;

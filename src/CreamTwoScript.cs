@@ -44,6 +44,8 @@ public class CreamTwoScript : MonoBehaviour
 
             }
             Destroy(col.gameObject);
+            // Detached now, the spot is not counted by another one touched in the same step.
+            col.transform.SetParent(null);
 
         }
     }

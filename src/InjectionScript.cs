@@ -78,5 +78,7 @@ public class InjectionScript : MonoBehaviour
 
             Destroy(transform.parent.gameObject);
         }
+        // Detached now, the spot is not counted by another one that fades out in the same frame.
+        spot.transform.SetParent(null);
     }
 }

@@ -41,6 +41,8 @@ public class PipetScript : MonoBehaviour
 
                     Destroy(transform.parent.gameObject);
                 }
+                // Detached now, the spot is not counted by another one that fades out in the same step.
+                col.transform.SetParent(null);
             }
         }
     }

@@ -63,6 +63,8 @@ public class ShowerScript : MonoBehaviour {
                     }
                     if (col.gameObject != null) {
                         Destroy(col.gameObject);
+                        // Detached now, the spot is not counted by another one cleared in the same step.
+                        col.transform.SetParent(null);
                     }
 
                 }

@@ -51,6 +51,8 @@ public class TowelScript : MonoBehaviour {
                     Invoke("DestroyMe", 0.2f);
                 }
 				Destroy(col.transform.parent.gameObject);
+				// Detached now, the group is not counted by another one cleared in the same step.
+				col.transform.parent.SetParent(null);
 			}
 
         }

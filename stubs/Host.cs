@@ -78,23 +78,29 @@ namespace UnityEngine
             Frame(() => { if (go.activeInHierarchy && Collider(go) != null) SendAll(go, message); });
         }
 
-        public static void Enter(GameObject a, GameObject b) { Contact(a, b, "OnTriggerEnter2D"); }
-        public static void Stay(GameObject a, GameObject b) { Contact(a, b, "OnTriggerStay2D"); }
-        public static void Exit(GameObject a, GameObject b) { Contact(a, b, "OnTriggerExit2D"); }
+        // Contacts of a with one object, or with several in the same physics step.
+        public static void Enter(GameObject a, params GameObject[] others) { Contact(a, others, "OnTriggerEnter2D"); }
+        public static void Stay(GameObject a, params GameObject[] others) { Contact(a, others, "OnTriggerStay2D"); }
+        public static void Exit(GameObject a, GameObject b) { Contact(a, new[] { b }, "OnTriggerExit2D"); }
 
-        public static void Stay(GameObject a, GameObject b, int frames)
+        public static void Stay(GameObject a, GameObject b, int frames) { Stay(a, new[] { b }, frames); }
+
+        public static void Stay(GameObject a, GameObject[] others, int frames)
         {
-            for (int i = 0; i < frames; i++) Stay(a, b);
+            for (int i = 0; i < frames; i++) Stay(a, others);
         }
 
-        static void Contact(GameObject a, GameObject b, string message)
+        static void Contact(GameObject a, GameObject[] others, string message)
         {
             Frame(() =>
             {
-                Collider2D colA = Collider(a), colB = Collider(b);
-                if (colA == null || colB == null || !a.activeInHierarchy || !b.activeInHierarchy) return;
-                SendAll(a, message, colB);
-                if (!b.destroyed) SendAll(b, message, colA);
+                foreach (GameObject b in others)
+                {
+                    Collider2D colA = Collider(a), colB = Collider(b);
+                    if (colA == null || colB == null || !a.activeInHierarchy || !b.activeInHierarchy) continue;
+                    SendAll(a, message, colB);
+                    if (!b.destroyed) SendAll(b, message, colA);
+                }
             });
         }
 

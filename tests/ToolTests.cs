@@ -75,7 +75,7 @@ public class ToolTests
 		{
 			soap = Tool("Soap", locked: true);
 			shower = Shower(soap, Tool("Sponge", locked: true), drops = Drops("Towel"));
-			spots = Spots("Shower", 2);
+			spots = Spots("Shower", 3);
 			dirt = Body("Dirt", tag: "ShowerST");
 		});
 		Host.Stay(Tip(shower, 1), spots[0], 240);
@@ -94,7 +94,7 @@ public class ToolTests
 		Host.Enter(Tip(copy, 1), Tip(drops));
 		Host.Frames(5);
 		Assert.True(Tip(drops).GetComponent<WaterDrop>().enabled && Tip(drops).transform.position.y < -0.05f);
-		Host.Stay(Tip(copy, 1), spots[1], 20);
+		Host.Stay(Tip(copy, 1), spots[1..], 20);
 		Assert.True(spots[1] == null && copy == null);
 		Assert.Equal("Soap", Tip(drops, 1).tag);
 	}
@@ -171,15 +171,15 @@ public class ToolTests
 			towel.tag = "Towel";
 			towel.AddComponent<TowelScript>().toActivate = next;
 			groups = Make("Groups");
-			for (int i = 0; i < 2; i++) Make("Drop", Body("Spot", Make("Group", groups), "Towel"));
+			for (int i = 0; i < 3; i++) Make("Drop", Body("Spot", Make("Group", groups), "Towel"));
 		});
 		GameObject spot = Tip(Tip(groups));
 		Host.Stay(towel, spot, 85);
 		Assert.Equal(0.15f, Color(spot).a, 3);
 		Assert.True(Color(Tip(spot)).a < 0);
 		Host.Stay(towel, spot, 6);
-		Assert.Equal(1, groups.transform.childCount);
-		Host.Stay(towel, Tip(Tip(groups)), 91);
+		Assert.Equal(2, groups.transform.childCount);
+		Host.Stay(towel, new[] { Tip(Tip(groups)), Tip(Tip(groups, 1)) }, 91);
 		Assert.True(Unlocked(next));
 		Host.Run(0.3f);
 		Assert.True(towel == null);

@@ -140,7 +140,7 @@ public class TreatmentTests
 			script.toActivate = next;
 			script.patientSad = Blanks("sad");
 			script.patientCry = Blanks("cry");
-			spots = Spots("Spot", 2);
+			spots = Spots("Spot", 3);
 			var apply = Tip(syringe = Tool("Syringe", "Apply")).AddComponent<InjectionApplyScript>();
 			(apply.toActivate = after = Tool("After")).SetActive(false);
 			apply.secondPanels = new[] { panel = Make("Panel", active: false) };
@@ -158,7 +158,7 @@ public class TreatmentTests
 		Host.Enter(Tip(needle), spots[0]);
 		Host.Frames(30);
 		Assert.True(spots[0] == null && !Unlocked(next));
-		Host.Enter(Tip(needle), spots[1]);
+		Host.Enter(Tip(needle), spots[1..]);
 		Host.Frames(40);
 		Assert.True(needle == null && Unlocked(next) && Faded<InjectionScript>() == 0.5f);
 
@@ -181,13 +181,13 @@ public class TreatmentTests
 		{
 			next = Tool("Next", locked: true);
 			Tip(pipette = Tool("Pipette", "Drop")).AddComponent<PipetScript>().toActivate = next;
-			spots = Spots("Drop", 2);
+			spots = Spots("Drop", 3);
 		});
 		Host.Stay(Tip(pipette), spots[0], 17);
 		Assert.True(spots[0] != null && sound.loopSource.isPlaying);
 		Host.Stay(Tip(pipette), spots[0], 2);
 		Assert.True(spots[0] == null && !Unlocked(next));
-		Host.Stay(Tip(pipette), spots[1], 19);
+		Host.Stay(Tip(pipette), spots[1..], 19);
 		Assert.True(pipette == null && Unlocked(next) && !sound.loopSource.isPlaying && Faded<PipetScript>() == 0.5f);
 	}
 
@@ -290,6 +290,34 @@ public class TreatmentTests
 	}
 
 	[Fact]
+	public void PlainCreamSpotsRubbedInTurnUnlockTheNextTool()
+	{
+		GameObject cream = null, next = null;
+		GameObject[] spots = null;
+		Level(() =>
+		{
+			next = Tool("Next", locked: true);
+			Tip(cream = Tool("Cream", "Cream")).AddComponent<CreamScript>().creamSpot = new GameObject[0];
+			GameObject foot = Make("Foot");
+			Make("Heel", foot);
+			foreach (GameObject spot in spots = Spots("Cream", 2, Make("CreamSpots", foot)))
+			{
+				spot.transform.localScale = Vector3.one * 0.3f;
+				spot.AddComponent<Rigidbody2D>();
+				spot.AddComponent<CreamDragScript>().toActivate = next;
+				spot.GetComponent<CreamDragScript>().enabled = false;
+			}
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.False(Unlocked(next));
+			Host.Enter(Tip(cream), spots[i]);
+			for (int frame = 0; frame < 21; frame++) Host.Touch(Vector2.zero, TouchPhase.Moved);
+		}
+		Assert.True(Unlocked(next));
+	}
+
+	[Fact]
 	public void CreamInThePedicureSceneIsRubbedAway()
 	{
 		GameObject next = null, dab = null;
@@ -319,12 +347,12 @@ public class TreatmentTests
 			var script = cream.AddComponent<CreamTwoScript>();
 			script.toActivate = (finish = Finish()).gameObject;
 			script.specialSparkl = sparkle = Make("Sparkle", active: false);
-			foreach (GameObject spot in spots = Spots("Cream", 2)) Make("Mark", spot, active: false);
+			foreach (GameObject spot in spots = Spots("Cream", 3)) Make("Mark", spot, active: false);
 		});
 		GameObject mark = Tip(spots[0]);
 		Host.Enter(cream, spots[0]);
 		Assert.True(mark.activeSelf && spots[0] == null && mark != null && !sparkle.activeSelf);
-		Host.Enter(cream, spots[1]);
+		Host.Enter(cream, spots[1..]);
 		Assert.True(finish.interactable && sparkle.activeSelf && cream == null && Faded<CreamTwoScript>() == 0.5f);
 	}
 
