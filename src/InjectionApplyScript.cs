@@ -42,10 +42,10 @@ public class InjectionApplyScript : MonoBehaviour
         toActivate.SetActive(true);
         BlinkAnimation.instance.ActivateNextBlinkAnim(toActivate);
 
-        for (int bla = 0; bla < Feet.Length; bla++)
+        for (int i = 0; i < Feet.Length; i++)
         {
-            Feet[bla].GetComponent<SpriteRenderer>().sortingLayerName = "Ui";
-            Feet[bla].GetComponent<SpriteRenderer>().sortingOrder = 10 + bla;
+            Feet[i].GetComponent<SpriteRenderer>().sortingLayerName = "Ui";
+            Feet[i].GetComponent<SpriteRenderer>().sortingOrder = 10 + i;
         }
 
         secondPanels[0].SetActive(true);
