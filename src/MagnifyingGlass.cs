@@ -24,12 +24,12 @@ public class MagnifyingGlass : MonoBehaviour {
             iTween.ScaleTo(col.transform.GetChild(0).gameObject, Vector3.one * .5f, 1);
             // This matches "1" before "2", so a name containing both hides the first decoration.
             // Any other name hides the third.
-            if (col.name.Contains(""+1))
+            if (col.name.Contains("1"))
             {
                 fingerDecor[0].SetActive(false);
 
             }
-            else if (col.name.Contains(""+2))
+            else if (col.name.Contains("2"))
             {
                 fingerDecor[1].SetActive(false);
             }
