@@ -59,7 +59,7 @@ public class DrillScript : MonoBehaviour
                 TweesersObj.SetActive(false);
                 foreach(GameObject g in plates)
                 {
-                    Destroy(g.gameObject);
+                    Destroy(g);
                 }
 
                 GameObject inst = Instantiate(transform.parent.gameObject, originPos, transform.parent.rotation, transform.parent.parent);

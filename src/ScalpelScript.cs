@@ -122,11 +122,11 @@ public class ScalpelScript : MonoBehaviour
                 if (Feet.Length > 0)
                 {
                     SoundManager.instance.PlaySoundOnce(15);
-                    cutAnimator.GetComponent<Animator>().Play("SewInAnim", 0, normalizedTime);
+                    cutAnimator.Play("SewInAnim", 0, normalizedTime);
                 }
                 else
                 {
-                    cutAnimator.GetComponent<Animator>().Play("FootCutAnim", 0, normalizedTime);
+                    cutAnimator.Play("FootCutAnim", 0, normalizedTime);
                 }
             }
         }

@@ -38,7 +38,7 @@ public class ZoomTrigger : MonoBehaviour {
             count++;
             // The copy is placed at the tool's MoveTools.startPos rather than where it was
             // dropped.
-            GameObject baby = Instantiate(col.transform.parent.gameObject, col.transform.parent.GetComponent<MoveTools>().startPos, col.transform.parent.transform.rotation, col.transform.parent.parent);
+            GameObject baby = Instantiate(col.transform.parent.gameObject, col.transform.parent.GetComponent<MoveTools>().startPos, col.transform.parent.rotation, col.transform.parent.parent);
             baby.GetComponent<BlinkAnimation>().StopBlinkAnim();
             toActivateTweesers = FindObjectOfType<BacteriaTweesers>().transform.parent.gameObject;
             toActivateTweesers.GetComponent<BoxCollider2D>().enabled = true;
